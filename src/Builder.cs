@@ -15,9 +15,9 @@ namespace RunCompiler
       System.Text.StringBuilder sb = new System.Text.StringBuilder();
       for (int i = 0; i < args.Length; ++i)
       {
-        sb.Append(args[i]);
-        // Each argument gets a trailing space, so "a.cs /r:x.dll" becomes "a.cs /r:x.dll "; quotes
-        // are not added.
+        sb.Append(args[i].Contains(" ") ? "\"" + args[i] + "\"" : args[i]);
+        // Each argument gets a trailing space, so "a.cs /r:x.dll" becomes "a.cs /r:x.dll "; an
+        // argument holding a space is quoted.
         sb.Append(" "); // use space as arg separator
       }
       return sb.ToString();

@@ -46,10 +46,10 @@ namespace RunCompiler.Tests
     [Fact]
     public void BuildsProgramFromTwoFiles()
     {
-      File.WriteAllText(Path.Combine(dir, "Main.cs"), "class P { static void Main() { System.Console.Write(Greeting.Text); } }");
+      File.WriteAllText(Path.Combine(dir, "My Main.cs"), "class P { static void Main() { System.Console.Write(Greeting.Text); } }");
       File.WriteAllText(Path.Combine(dir, "Greeting.cs"), "static class Greeting { public const string Text = \"hi\"; }");
-      string output = Run("Main.cs Greeting.cs /out:hello.exe");
-      Assert.Contains("Compiler arguments: Main.cs Greeting.cs /out:hello.exe \n", output);
+      string output = Run("\"My Main.cs\" Greeting.cs /out:hello.exe");
+      Assert.Contains("Compiler arguments: \"My Main.cs\" Greeting.cs /out:hello.exe \n", output);
       Assert.Contains("Exit code = 0", output);
       Assert.True(long.Parse(Regex.Match(output, @"Run time = (\d+) microsecs").Groups[1].Value) > 0);
       Assert.True(File.Exists(Path.Combine(dir, "hello.exe")));
